@@ -1,0 +1,45 @@
+using System.Windows;
+using System.Windows.Controls;
+using Plugin.App.Models;
+using Plugin.App.Wpf.ViewModels;
+using Resto.Front.Api.UI;
+
+namespace Plugin.App.Wpf.Views
+{
+  /// <summary>
+  /// Interaction logic for ChildPopup.xaml
+  /// </summary>
+  public partial class ChildPopup : Window, IView
+  {
+    public IViewManager ViewManager;
+
+    public ChildPopup(ChildPopupViewModel childPopapViewModel, IViewManager vm)
+    {
+      InitializeComponent();
+      DataContext = childPopapViewModel;
+      // Lets the view model close this window.
+      childPopapViewModel.CloseView += ChildPopap_CloseView;
+      ViewManager = vm;
+    }
+
+    private void ChildPopap_CloseView()
+    {
+      Close();
+    }
+
+    private void Button_Click(object sender, RoutedEventArgs e)
+    {
+      // Minimised so the confirmation popup is not hidden behind this topmost window; the window
+      // is restored only when staff answer no.
+      WindowState = WindowState.Minimized;
+      if (ViewManager.ShowYesNoPopup("Подтверждение", "Вы уверены, что на фото другой ученик?\nКарта ученика будет заблокирована"))
+      {
+        ((ChildPopupViewModel)DataContext).LockCard();
+      }
+      else
+      {
+        WindowState = WindowState.Normal;
+      }
+    }
+  }
+}
