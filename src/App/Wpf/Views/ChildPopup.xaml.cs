@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using Plugin.App.Models;
 using Plugin.App.Wpf.ViewModels;
 using Resto.Front.Api.UI;
@@ -40,6 +41,20 @@ namespace Plugin.App.Wpf.Views
       {
         WindowState = WindowState.Normal;
       }
+    }
+
+    private void TextBox_PreviewMouseDown(object sender, MouseButtonEventArgs e)
+    {
+      // The sum is asked through the host's number popup, minimised as in Button_Click.
+      e.Handled = true;
+      WindowState = WindowState.Minimized;
+      var viewModel = (ChildPopupViewModel)DataContext;
+      var sum = ViewManager.ShowNumberInputPopup("Сумма оплаты с баланса", viewModel.IikoPaySum);
+      if (sum.HasValue)
+      {
+        viewModel.IikoPaySum = sum.Value;
+      }
+      WindowState = WindowState.Normal;
     }
   }
 }

@@ -1,0 +1,9 @@
+using Plugin.App.Models;
+
+namespace SchoolRestClients.Clients
+{
+    public interface IOrderClient
+    {
+        void SendOrder(SendOrdersQueueData order);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace SchoolRestClients.Clients
+{
+    public interface IStatusClient
+    {
+        void SendStatus(Guid machineId, string releaseVersion);
+    }
+}
