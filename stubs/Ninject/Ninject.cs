@@ -139,16 +139,16 @@ namespace Ninject.Modules
 {
     public abstract class NinjectModule : DisposableObject
     {
-        public IKernel Kernel { get; private set; }
+        private IKernel kernel;
 
         internal void OnLoad(IKernel kernel)
         {
-            Kernel = kernel;
+            this.kernel = kernel;
             Load();
         }
 
         public abstract void Load();
 
-        protected Binding<T> Bind<T>() => Kernel.Bind<T>();
+        protected Binding<T> Bind<T>() => kernel.Bind<T>();
     }
 }

@@ -27,6 +27,10 @@ namespace Serilog
         }
     }
 
+    /// <summary>
+    /// Serilog's levels run Verbose, Debug, Information, Warning, Error, Fatal; Sentry's run from
+    /// Debug (0, breadcrumbs -1) in the same order, so a shift maps one onto the other.
+    /// </summary>
     internal sealed class SentrySink : ILogEventSink, IDisposable
     {
         private readonly SentrySerilogOptions options;
@@ -47,13 +51,13 @@ namespace Serilog
                 SentrySdk.CaptureEvent(new SentryEvent(logEvent.Exception)
                 {
                     Message = message,
-                    Level = logEvent.Level >= LogEventLevel.Error ? SentryLevel.Error : SentryLevel.Warning
+                    Level = (SentryLevel)Math.Max(0, (int)logEvent.Level - 1)
                 });
             }
 
             if (logEvent.Level >= options.MinimumBreadcrumbLevel)
             {
-                SentrySdk.AddBreadcrumb(message, level: logEvent.Level >= LogEventLevel.Error ? BreadcrumbLevel.Error : BreadcrumbLevel.Info);
+                SentrySdk.AddBreadcrumb(message, level: (BreadcrumbLevel)Math.Max(-1, (int)logEvent.Level - 2));
             }
         }
 
