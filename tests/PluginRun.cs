@@ -5,7 +5,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Newtonsoft.Json.Linq;
-using Plugin;
 using Plugin.App.Extensions;
 using Plugin.App.Models;
 using Resto.Front.Api.InMemory;
