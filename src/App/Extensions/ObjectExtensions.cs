@@ -36,7 +36,7 @@ namespace Plugin.App.Extensions
         }
 
         /// <summary>
-        /// True only when the object is an array and index is less than its length. Any exception
+        /// True only when the object is an array and index lies within it. Any exception
         /// is logged and gives false.
         /// </summary>
         public static bool TryIsIndexValid(this object Array, int index)
@@ -50,7 +50,7 @@ namespace Plugin.App.Extensions
                     return false;
 
                 var arr = (System.Array)Array;
-                if ((arr?.Length ?? index) <= index)
+                if (index < 0 || (arr?.Length ?? index) <= index)
                     return false;
             }
             catch (Exception ex)

@@ -27,12 +27,15 @@ namespace Plugin.App.Wpf
 
       try
       {
-        // Close runs on the view's UI thread; an InvalidOperationException from it is ignored.
-        CurrentView.Dispatcher.Invoke(() => CurrentView.Close());
+        // Close runs on the view's UI thread, and CurrentView is cleared there too, before Start's
+        // loop opens the next view; an InvalidOperationException from it is ignored.
+        CurrentView.Dispatcher.Invoke(() =>
+        {
+          try { CurrentView.Close(); }
+          finally { CurrentView = null; }
+        });
       }
       catch (InvalidOperationException) { }
-
-      CurrentView = null;
     }
 
     public void Close()
