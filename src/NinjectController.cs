@@ -11,9 +11,9 @@ namespace Plugin
     public IKernel Kernel { get; private set; }
     private readonly NinjectModule Module;
 
-    public NinjectController(NinjectModule modul)
+    public NinjectController(NinjectModule module)
     {
-      Module = modul;
+      Module = module;
       ResetModule();
     }
 

@@ -14,16 +14,16 @@ namespace Plugin.App.Wpf.Views
   {
     public IViewManager ViewManager;
 
-    public ChildPopup(ChildPopupViewModel childPopapViewModel, IViewManager vm)
+    public ChildPopup(ChildPopupViewModel childPopupViewModel, IViewManager vm)
     {
       InitializeComponent();
-      DataContext = childPopapViewModel;
+      DataContext = childPopupViewModel;
       // Lets the view model close this window.
-      childPopapViewModel.CloseView += ChildPopap_CloseView;
+      childPopupViewModel.CloseView += ChildPopup_CloseView;
       ViewManager = vm;
     }
 
-    private void ChildPopap_CloseView()
+    private void ChildPopup_CloseView()
     {
       Close();
     }
