@@ -100,10 +100,10 @@ namespace Plugin.App.Handlers.IikoNotifications
                         PluginContext.ImageClient.CachingFile(url);
                     });
 
-                    CardBlockedNotifer.ShowCardBlockedMessage(child);
+                    CardBlockedNotifier.ShowCardBlockedMessage(child);
                 }
 
-                BadBalanceNotifer.TryShowBadBalaceMessage(order.Id, child);
+                BadBalanceNotifier.TryShowBadBalanceMessage(order.Id, child);
             }
             catch (Exception ex)
             {

@@ -3,7 +3,7 @@ using SchoolRestClients.Models;
 
 namespace Plugin.App.Helpers
 {
-    public static class CardBlockedNotifer
+    public static class CardBlockedNotifier
     {
         public static void ShowCardBlockedMessage(Child child)
         {

@@ -4,13 +4,13 @@ using SchoolRestClients.Models;
 
 namespace Plugin.App.Helpers
 {
-    public static class BadBalanceNotifer
+    public static class BadBalanceNotifier
     {
         /// <summary>
         /// Warns the cashier when the pupil's balance does not cover the order's current sum. Errors
         /// are logged, not thrown.
         /// </summary>
-        public static void TryShowBadBalaceMessage(Guid orderId, Child child)
+        public static void TryShowBadBalanceMessage(Guid orderId, Child child)
         {
             try
             {
