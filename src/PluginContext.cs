@@ -42,7 +42,7 @@ namespace Plugin
     public static ICache<SendOrdersQueueData> OrdersCache => Get<ICache<SendOrdersQueueData>>();
     public static ICachedQueue<SendOrdersQueueData> OrdersSendQueue => Get<ICachedQueue<SendOrdersQueueData>>();
     public static IChildClient ChildClient => Get<IChildClient>();
-    public static IOrderClient IikoOrderClient => Get<IOrderClient>();
+    public static IOrderClient OrderClient => Get<IOrderClient>();
     public static IImageClient ImageClient => Get<IImageClient>();
     public static IStoreIikoClient StoreIikoClient => Get<IStoreIikoClient>();
     public static IStoreClient StoreClient => Get<IStoreClient>();

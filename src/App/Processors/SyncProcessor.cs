@@ -33,7 +33,7 @@ namespace Plugin.App.Processors
 
                 for (var order = queue.Peek(); order != null; order = queue.Peek())
                 {
-                    PluginContext.IikoOrderClient.SendOrder(order);
+                    PluginContext.OrderClient.SendOrder(order);
                     queue.Dequeue();
                 }
             }
