@@ -146,29 +146,29 @@ namespace Plugin
         PluginContext.Kernel
         .Bind<ILogger>()
         .ToMethod(context => new LoggerConfiguration()
-          .Enrich.WithProperty("ProjectName", "iiko-school")
-          .Enrich.WithProperty("SourceName", "iiko-school-plugin")
-          .Enrich.WithProperty("ReleaseVersion", "0.8.15")
-          .Enrich.WithProperty("ReleaseType", "dev")
+          .Enrich.WithProperty("ProjectName", Consts.ProjectName)
+          .Enrich.WithProperty("SourceName", Consts.SourceName)
+          .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
+          .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
           .WriteTo
-          .Http("https://logs.example", null)
+          .Http(Consts.ElkUrl, null)
           .WriteTo
           .Sentry(o =>
           {
             o.Dsn = "https://public-key@sentry.example/1";
             o.SendDefaultPii = true;
             o.StackTraceMode = Sentry.StackTraceMode.Enhanced;
-            o.Environment = "dev";
-            o.Release = "0.8.15";
+            o.Environment = Consts.ReleaseType;
+            o.Release = Consts.ReleaseVersion;
             // Sentry receives only Warning and above, both as events and as breadcrumbs.
             o.MinimumBreadcrumbLevel = Serilog.Events.LogEventLevel.Warning;
             o.MinimumEventLevel = Serilog.Events.LogEventLevel.Warning;
             // Tags repeat the enrich properties above, so events carry the same labels on every
             // sink.
-            o.DefaultTags.Add("ProjectName", "iiko-school");
-            o.DefaultTags.Add("SourceName", "iiko-school-plugin");
-            o.DefaultTags.Add("ReleaseVersion", "0.8.15");
-            o.DefaultTags.Add("ReleaseType", "dev");
+            o.DefaultTags.Add("ProjectName", Consts.ProjectName);
+            o.DefaultTags.Add("SourceName", Consts.SourceName);
+            o.DefaultTags.Add("ReleaseVersion", Consts.ReleaseVersion);
+            o.DefaultTags.Add("ReleaseType", Consts.ReleaseType);
           })
           .WriteTo
           .IikoSink(null)
