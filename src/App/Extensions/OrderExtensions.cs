@@ -19,7 +19,7 @@ namespace Plugin.App.Extensions
         {
             var customer = order.GetCustomer();
 
-            var previousCustomerExternalData = PluginContext.Operations.TryGetOrderExternalDataByKey(order, $"{nameof(OrderExternalData)}")?
+            var previousCustomerExternalData = PluginContext.Operations.TryGetOrderExternalDataByKey(order, nameof(OrderExternalData))?
                 .GetObjectFromJson<OrderExternalData>();
 
             if (!order.CustomerIds.Any())

@@ -92,7 +92,7 @@ namespace Plugin.App.Handlers.IikoNotifications
                     // false on the next notification for the same pupil.
                     PluginContext.Operations.TryEditCurrentOrder(x =>
                     {
-                        x.Item2.AddOrderExternalData($"{nameof(Models.OrderExternalData)}", extChild.ToJson(Newtonsoft.Json.Formatting.Indented), false, x.Item1, PluginContext.Credentials);
+                        x.Item2.AddOrderExternalData(nameof(Models.OrderExternalData), extChild.ToJson(Newtonsoft.Json.Formatting.Indented), false, x.Item1, PluginContext.Credentials);
                     });
 
                     child.Photos.Select(p => p.Url).ToList().ForEach(url =>
