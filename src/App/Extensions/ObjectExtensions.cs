@@ -39,18 +39,18 @@ namespace Plugin.App.Extensions
         /// True only when the object is an array and index lies within it. Any exception
         /// is logged and gives false.
         /// </summary>
-        public static bool TryIsIndexValid(this object Array, int index)
+        public static bool TryIsIndexValid(this object source, int index)
         {
             try
             {
-                if (Array == null)
+                if (source == null)
                     return false;
 
-                if (Array.GetType().BaseType != typeof(System.Array))
+                if (source.GetType().BaseType != typeof(Array))
                     return false;
 
-                var arr = (System.Array)Array;
-                if (index < 0 || (arr?.Length ?? index) <= index)
+                var arr = (Array)source;
+                if (index < 0 || arr.Length <= index)
                     return false;
             }
             catch (Exception ex)
